@@ -52,7 +52,7 @@ namespace UnityEngine
                     woken.Add(m);
                 }
             }
-            foreach (Transform child in source.transform.children.ToList())
+            foreach (Transform child in source.transform.children)
                 Copy(child.gameObject, copy.transform, shift, woken);
             return copy;
         }
@@ -381,7 +381,8 @@ namespace UnityEngine
 
     public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
 
-    // Keeps what the scripts ask of the IK pass; solving it is the engine's.
+    // Keeps the body and the IK goals that the scripts set, for Unity's GetIK… calls; the look-at
+    // and solving the IK are the engine's.
     public class Animator : Component
     {
         readonly Vector3[] ikPosition = new Vector3[4];
