@@ -104,7 +104,7 @@ namespace UnityEngine
             return c;
         }
 
-        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public T GetComponent<T>() => GetComponents<T>().FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>() =>
             GetComponents<T>().Concat(transform.children.Where(t => t.gameObject.active)
@@ -235,7 +235,7 @@ namespace UnityEngine
         }
 
         static List<MonoBehaviour> Live() => GameObject.scene.Where(g => g.activeInHierarchy)
-            .SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(m => m.enabled && !m.destroyed).ToList();
+            .SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(m => m.enabled).ToList();
 
         // Calls a script's message method, private ones too, if it has one.
         internal static object Call(object target, string method, params object[] args)
