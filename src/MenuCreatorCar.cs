@@ -63,9 +63,9 @@ public class MenuCreatorCar : MonoBehaviour
         if (ready == false)
         {
         }
-        // The button only stays shown while already active, so once hidden it never comes back
-        // from here.
-        if ((page * 10000) <= GameManager.me.money && buy.gameObject.activeSelf)
+        // The button is shown while the page's price is within the money, and comes back once it
+        // is.
+        if ((page * 10000) <= GameManager.me.money)
         {
             buy.gameObject.SetActive(true);
         }
@@ -134,13 +134,13 @@ public class MenuCreatorCar : MonoBehaviour
         if (gesture.pickObject != null && ready == true)
         {
             Debug.Log("Gesture" + gesture.pickObject);
-            if (gesture.pickObject.name == "droite")
+            if (gesture.pickObject.name == "droite" && page < GameManager.me.car.Length - 1)
             {
                 page++;
                 ready = false;
                 hot();
             }
-            else if (gesture.pickObject.name == "gauche")
+            else if (gesture.pickObject.name == "gauche" && page > 0)
             {
                 page--;
                 ready = false;
@@ -150,20 +150,20 @@ public class MenuCreatorCar : MonoBehaviour
             {
                 Debug.Log("J'achete Tous ce qui bouge");
             }
-            else if (gesture.pickObject.name == "Buy")
+            else if (gesture.pickObject.name == "Buy" && !GameManager.me.car[page].igot && GameManager.me.money >= 10000)
             {
                 if (son != null)
                 {
                     son.Play();
                 }
 
-                // Price is fixed at 10000 here and funds are not checked before subtracting.
+                // Price is fixed at 10000 here; a car already owned or out of reach is not bought.
                 GameManager.me.car[page].igot = true;
                 GameManager.me.money -= 10000;
 
-                // After buying, the current car and material are picked at random rather than from
-                // page.
-                GameManager.me.incar = Random.Range(0, 3);
+                // After buying, the bought car becomes the current one, with a material picked at
+                // random.
+                GameManager.me.incar = page;
                 GameManager.me.inmat = Random.Range(0, 10);
 
                 money.Text = GameManager.me.money.ToString();

@@ -219,15 +219,16 @@ public class menuboost : MonoBehaviour
             {
                 refresh(int.Parse(gesture.pickObject.name));
             }
-            else if (gesture.pickObject.name == "droite")
+            else if (gesture.pickObject.name == "droite"
+                && page < (Application.loadedLevelName == "CarSelect" ? GameManager.me.car.Length : GameManager.me.igotlvl.Length) - 1)
             {
-                // page has no bounds here; it is used directly as a car or igotlvl index when
-                // buying.
+                // page stays within the cars in CarSelect, else within igotlvl, as buying uses it
+                // as their index.
                 page++;
                 ready = false;
                 hot();
             }
-            else if (gesture.pickObject.name == "gauche")
+            else if (gesture.pickObject.name == "gauche" && page > 0)
             {
                 page--;
                 ready = false;
@@ -237,12 +238,14 @@ public class menuboost : MonoBehaviour
             {
                 if (Application.loadedLevelName == "CarSelect")
                 {
-                    // The car is granted and paid for without checking funds, so money can go
-                    // negative.
-                    GameManager.me.car[page].igot = true;
-                    GameManager.me.money -= GameManager.me.car[page].cost;
+                    // A car already owned or out of reach is neither granted nor paid for.
+                    if (!GameManager.me.car[page].igot && GameManager.me.money >= GameManager.me.car[page].cost)
+                    {
+                        GameManager.me.car[page].igot = true;
+                        GameManager.me.money -= GameManager.me.car[page].cost;
+                    }
                 }
-                else
+                else if (GameManager.me.money >= GameManager.me.igotlvl[page])
                 {
                     GameManager.me.money -= GameManager.me.igotlvl[page];
                 }

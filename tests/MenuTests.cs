@@ -38,10 +38,18 @@ public class CarSelectTests
         Assert.Equal(Vector3.zero, GameObject.Find("select_menu").transform.rotation.eulerAngles);
         Program.Tap(menu, "gauche");
         Assert.Equal(0, menu.page);
+
+        // The pages stop at the first and the last car.
+        Program.Play(0.3f);
+        Program.Tap(menu, "gauche");
+        Assert.Equal(0, menu.page);
+        menu.page = 2;
+        Program.Tap(menu, "droite");
+        Assert.Equal(2, menu.page);
     }
 
     [Fact]
-    public void BuysThePageCarAndHidesBuyWhenShort()
+    public void BuysThePageCarOnceAndHidesBuyWhenShort()
     {
         MenuCreatorCar menu = Program.CarSelect();
         Program.Play(1f);
@@ -56,10 +64,23 @@ public class CarSelectTests
         Assert.Null(GameObject.Find("car0(Clone)"));
         Assert.Equal("preview(Clone)", menu.temp_car.name);
         Assert.Equal(menu.pos.transform.position, menu.temp_car.transform.position);
+        Assert.Equal(1, GameManager.me.incar);
+        Program.Tap(menu, "Buy");
+        Assert.Equal(15000, GameManager.me.money);
 
         GameManager.me.money = 9999;
         Program.Play(Program.Step);
         Assert.False(menu.buy.activeSelf);
+        GameManager.me.money = 10000;
+        Program.Play(Program.Step);
+        Assert.True(menu.buy.activeSelf);
+
+        // The first page's Buy shows at any money, but a car costs 10000.
+        menu.page = 0;
+        GameManager.me.car[0].igot = false;
+        GameManager.me.money = 9999;
+        Program.Tap(menu, "Buy");
+        Assert.False(GameManager.me.car[0].igot);
     }
 
     [Fact]
@@ -150,6 +171,14 @@ public class UpgradeTests
         Program.Play(0.2f);
         Program.Tap(menu, "gauche");
         Assert.Equal(0, menu.page);
+
+        // The pages stop at the first and the last of igotlvl's three.
+        Program.Play(2f);
+        Program.Tap(menu, "gauche");
+        Assert.Equal(0, menu.page);
+        menu.page = 2;
+        Program.Tap(menu, "droite");
+        Assert.Equal(2, menu.page);
     }
 
     [Fact]
@@ -162,11 +191,23 @@ public class UpgradeTests
         Program.Tap(menu, "buy");
         Assert.True(GameManager.me.car[1].igot);
         Assert.Equal(25000 - 16000, GameManager.me.money);
+        GameManager.me.money = 20000;
+        Program.Tap(menu, "buy");
+        Assert.Equal(20000, GameManager.me.money);
+        Program.Tap(menu, "gauche");
+        Program.Play(2f);
+        GameManager.me.car[0].igot = false;
+        GameManager.me.money = 7999;
+        Program.Tap(menu, "buy");
+        Assert.False(GameManager.me.car[0].igot);
 
         menu = Program.Upgrade();
         Program.Play(1f);
         Program.Tap(menu, "buy");
         Assert.Equal(25000 - 500, GameManager.me.money);
+        GameManager.me.money = 499;
+        Program.Tap(menu, "buy");
+        Assert.Equal(499, GameManager.me.money);
     }
 
     [Fact]
