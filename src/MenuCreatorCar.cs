@@ -79,7 +79,7 @@ public class MenuCreatorCar : MonoBehaviour
     {
         // recuperation du nombre de colonne du tableau
         int nbColonne = int.Parse(nbCol.ToString());
-        // on boucle pour createSGridion du bouton
+        // on boucle pour la création du bouton
         for (int c = 0; c < nbBt; c++)
         {
             // positionnement x du bouton
@@ -92,7 +92,7 @@ public class MenuCreatorCar : MonoBehaviour
             GameObject octopus = Instantiate(Resources.Load("BtContainer"), new Vector3(posX, posY, 0), Quaternion.identity) as GameObject;
 
             float d = (c + 1) + (page);
-            // on set le numeéro du level,  name du container et du boutton pour le click
+            // on set le numéro du level,  name du container et du boutton pour le click
             string myFloatAsString = d.ToString();
             octopus.name = myFloatAsString;
 
@@ -206,7 +206,7 @@ public class MenuCreatorCar : MonoBehaviour
         parms.Prop("rotation", new Vector3(0, 360, 0), true);
         parms.Ease(EaseType.OutElastic);
         parms.OnComplete(readybis);
-        // Same spin as the boost menu but four times faster, 0.25 s, so touch returns sooner.
+        // Same spin as the boost menu but six times faster, 0.25 s, so touch returns sooner.
         HOTween.To(container.transform, 0.25f, parms);
     }
 

@@ -65,15 +65,15 @@ public class menuboost : MonoBehaviour
     }
 
     /// <summary>
-    /// Lays out nbBt buttons in rows of nbCol; with nbCol 5 button 7 sits in column 2, row 1. Names
-    /// are c+1+page, used as a 1-based index into levelStars, so that array must hold page+nbBt
-    /// entries.
+    /// Lays out nbBt buttons in rows of nbCol; with nbCol 5 button 7 sits in the second column of
+    /// the second row. Names are c+1+page, used as a 1-based index into levelStars, so that array
+    /// must hold page+nbBt entries.
     /// </summary>
     private void createGridMenu(float largeurBT, float hauteurBT, float nbCol, float nbBt, float bx, float by, float page)
     {
         // recuperation du nombre de colonne du tableau
         int nbColonne = int.Parse(nbCol.ToString());
-        // on boucle pour createSGridion du bouton
+        // on boucle pour la création du bouton
         for (int c = 0; c < nbBt; c++)
         {
             // positionnement x du bouton
@@ -88,7 +88,7 @@ public class menuboost : MonoBehaviour
             // d is a float, so names come from float ToString; whole numbers print without a
             // decimal point, which the Find paths below rely on.
             float d = (c + 1) + (page);
-            // on set le numeéro du level,  name du container et du boutton pour le click
+            // on set le numéro du level,  name du container et du boutton pour le click
             string myFloatAsString = d.ToString();
             octopus.name = myFloatAsString;
 
