@@ -89,15 +89,15 @@ public class MenuCreatorCar : MonoBehaviour
             float posY = by - hauteurBT * Mathf.RoundToInt(c / nbColonne);
 
             // creation du bouton
-            GameObject octopus = Instantiate(Resources.Load("BtContainer"), new Vector3(posX, posY, 0), Quaternion.identity) as GameObject;
+            GameObject btContainer = Instantiate(Resources.Load("BtContainer"), new Vector3(posX, posY, 0), Quaternion.identity) as GameObject;
 
             float d = (c + 1) + (page);
             // on set le numéro du level,  name du container et du boutton pour le click
             string myFloatAsString = d.ToString();
-            octopus.name = myFloatAsString;
+            btContainer.name = myFloatAsString;
 
             // creation du label en recuperant txt de font
-            TextMesh[] Textes = octopus.GetComponentsInChildren<TextMesh>();
+            TextMesh[] Textes = btContainer.GetComponentsInChildren<TextMesh>();
             TextMesh Texte = null;
             foreach (TextMesh texte in Textes)
                 if (texte.gameObject.name.Contains("A_LevelText")) Texte = texte;
@@ -119,8 +119,8 @@ public class MenuCreatorCar : MonoBehaviour
                 GO_Stars.gameObject.SetActive(false);
             }
 
-            GameObject octopusbase = GameObject.Find(myFloatAsString + "/BtBase");
-            octopusbase.name = myFloatAsString;
+            GameObject btBase = GameObject.Find(myFloatAsString + "/BtBase");
+            btBase.name = myFloatAsString;
             Texte.text = d.ToString();
         }
     }

@@ -44,12 +44,12 @@ public class menuboost : MonoBehaviour
         for (int i = 0; i<=3; i++)
         {
             EasyFontTextMesh txt = GameObject.Find("info" + i).GetComponent<EasyFontTextMesh>();
-            string temp = "";
+            string bars = "";
             for (int e = 0; e <= GameManager.me.stuff[i].level + 1; e++)
             {
-                 temp +="I";
+                 bars +="I";
             }
-            txt.Text = temp;
+            txt.Text = bars;
         }
         // Touches are ignored until this delay ends, which keeps a tap held from the previous
         // scene from buying at once.
@@ -83,17 +83,17 @@ public class menuboost : MonoBehaviour
             float posY = by - hauteurBT * Mathf.RoundToInt(c / nbColonne);
 
             // creation du bouton
-            GameObject octopus = Instantiate(Resources.Load("BtContainer"), new Vector3(posX, posY, 0), Quaternion.identity) as GameObject;
+            GameObject btContainer = Instantiate(Resources.Load("BtContainer"), new Vector3(posX, posY, 0), Quaternion.identity) as GameObject;
 
             // d is a float, so names come from float ToString; whole numbers print without a
             // decimal point, which the Find paths below rely on.
             float d = (c + 1) + (page);
             // on set le numéro du level,  name du container et du boutton pour le click
             string myFloatAsString = d.ToString();
-            octopus.name = myFloatAsString;
+            btContainer.name = myFloatAsString;
 
             // creation du label en recuperant txt de font
-            TextMesh[] Textes = octopus.GetComponentsInChildren<TextMesh>();
+            TextMesh[] Textes = btContainer.GetComponentsInChildren<TextMesh>();
             TextMesh Texte = null;
             foreach (TextMesh texte in Textes)
                 if (texte.gameObject.name.Contains("A_LevelText")) Texte = texte;
@@ -115,10 +115,10 @@ public class menuboost : MonoBehaviour
                 GO_Stars.gameObject.SetActive(false);
             }
 
-            GameObject octopusbase = GameObject.Find(myFloatAsString + "/BtBase");
+            GameObject btBase = GameObject.Find(myFloatAsString + "/BtBase");
             // The base is renamed to the same number so a touch on it reports the level number
             // like the container.
-            octopusbase.name = myFloatAsString;
+            btBase.name = myFloatAsString;
             Texte.text = d.ToString();
         }
     }
@@ -127,22 +127,22 @@ public class menuboost : MonoBehaviour
     {
     }
 
-    private void refresh(int me)
+    private void refresh(int index)
     {
-        Debug.Log(GameManager.me.incar + "refresh " + me);
+        Debug.Log(GameManager.me.incar + "refresh " + index);
         // Price grows with the next level: cost 100 at level 2 charges 300. Level 8 is the cap,
         // and a failed check still refreshes the label and writes levels back.
-        if (GameManager.me.money >= (GameManager.me.stuff[me].cost*(GameManager.me.stuff[me].level+1))  && GameManager.me.stuff[me].level != 8)
+        if (GameManager.me.money >= (GameManager.me.stuff[index].cost*(GameManager.me.stuff[index].level+1))  && GameManager.me.stuff[index].level != 8)
         {
-            GameManager.me.money -= (GameManager.me.stuff[me].cost * (GameManager.me.stuff[me].level + 1));
-            GameManager.me.stuff[me].level += 1;
-            EasyFontTextMesh info = GameObject.Find("info" + me).GetComponent<EasyFontTextMesh>();
-            string temp = "";
-            for (int e = 0; e <= GameManager.me.stuff[me].level + 1; e++)
+            GameManager.me.money -= (GameManager.me.stuff[index].cost * (GameManager.me.stuff[index].level + 1));
+            GameManager.me.stuff[index].level += 1;
+            EasyFontTextMesh info = GameObject.Find("info" + index).GetComponent<EasyFontTextMesh>();
+            string bars = "";
+            for (int e = 0; e <= GameManager.me.stuff[index].level + 1; e++)
             {
-                temp += "I";
+                bars += "I";
             }
-            info.Text = temp;
+            info.Text = bars;
 
         }
         EasyFontTextMesh money = GameObject.Find("cash").GetComponent<EasyFontTextMesh>();
