@@ -67,11 +67,11 @@ public class MenuCreatorCar : MonoBehaviour
         // is.
         if ((page * 10000) <= GameManager.me.money)
         {
-            buy.gameObject.SetActive(true);
+            buy.SetActive(true);
         }
         else
         {
-            buy.gameObject.SetActive(false);
+            buy.SetActive(false);
         }
     }
 
@@ -103,10 +103,10 @@ public class MenuCreatorCar : MonoBehaviour
                 if (texte.gameObject.name.Contains("A_LevelText")) Texte = texte;
 
             // si le niveau est pas acheté on clear le container
-            GameObject GO_Locked = GameObject.Find(myFloatAsString.ToString() + "/Locked");
-            GameObject GO_Stars = GameObject.Find(myFloatAsString.ToString() + "/Stars");
+            GameObject GO_Locked = GameObject.Find(myFloatAsString + "/Locked");
+            GameObject GO_Stars = GameObject.Find(myFloatAsString + "/Stars");
 
-            GO_Locked.gameObject.SetActive(false);
+            GO_Locked.SetActive(false);
             Texte.gameObject.SetActive(true);
 
             // si il a le meme nb que le level a lvldone
@@ -116,7 +116,7 @@ public class MenuCreatorCar : MonoBehaviour
             else
             {
                 // on masque et on passe a l'autre jumeau(le else)
-                GO_Stars.gameObject.SetActive(false);
+                GO_Stars.SetActive(false);
             }
 
             GameObject btBase = GameObject.Find(myFloatAsString + "/BtBase");

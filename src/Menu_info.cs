@@ -22,7 +22,7 @@ public class Menu_info : MonoBehaviour {
         else
         {
             obj.SetActive(false);
-            txt_score.Text = "" + "";
+            txt_score.Text = "";
         }
         // Level 1 is always open; any other level unlocks only when the level before it has a
         // score.
@@ -39,7 +39,7 @@ public class Menu_info : MonoBehaviour {
                 // Disabling the collider stops the locked button from being picked by touches.
                 GetComponent<Collider>().enabled = false;
                 cadena.SetActive(true);
-                transform.Find("txt_level").GetComponent<EasyFontTextMesh>().Text = "" + "";
+                transform.Find("txt_level").GetComponent<EasyFontTextMesh>().Text = "";
             }
         }
         else

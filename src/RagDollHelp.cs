@@ -33,7 +33,7 @@ public class RagDollHelp : MonoBehaviour
             // frame while car is set.
             Vector3 Force2 =  Vector3.Lerp(Force, Vector3.zero, Time.deltaTime * (lerp / 2));
            
-             rig_one.GetComponent<Rigidbody>().AddForce(Force1 + Force2);
+             rig_one.AddForce(Force1 + Force2);
         }
     }
 }

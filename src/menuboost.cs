@@ -99,10 +99,10 @@ public class menuboost : MonoBehaviour
                 if (texte.gameObject.name.Contains("A_LevelText")) Texte = texte;
 
             // si le niveau est pas acheté on clear le container
-            GameObject GO_Locked = GameObject.Find(myFloatAsString.ToString() + "/Locked");
-            GameObject GO_Stars = GameObject.Find(myFloatAsString.ToString() + "/Stars");
+            GameObject GO_Locked = GameObject.Find(myFloatAsString + "/Locked");
+            GameObject GO_Stars = GameObject.Find(myFloatAsString + "/Stars");
 
-            GO_Locked.gameObject.SetActive(false);
+            GO_Locked.SetActive(false);
             Texte.gameObject.SetActive(true);
 
             // si il a le meme nb que le level a lvldone
@@ -112,7 +112,7 @@ public class menuboost : MonoBehaviour
             else
             {
                 // on masque et on passe a l'autre jumeau(le else)
-                GO_Stars.gameObject.SetActive(false);
+                GO_Stars.SetActive(false);
             }
 
             GameObject btBase = GameObject.Find(myFloatAsString + "/BtBase");
